@@ -277,7 +277,7 @@ namespace UnityEngine
                     if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
                     var ft = f.FieldType;
                     bool list = ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>);
-                    bool plain = ft.IsClass && !typeof(Object).IsAssignableFrom(ft) && (ft.Attributes & TypeAttributes.Serializable) != 0
+                    bool plain = ft.IsClass && !typeof(Object).IsAssignableFrom(ft) && ft.IsDefined(typeof(System.SerializableAttribute), false)
                                  && ft.GetConstructor(System.Type.EmptyTypes) != null;
                     if (f.GetValue(target) != null || !(list || plain)) continue;
                     var value = System.Activator.CreateInstance(ft);

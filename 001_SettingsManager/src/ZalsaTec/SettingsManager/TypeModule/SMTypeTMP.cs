@@ -369,7 +369,7 @@ namespace ZalsaTec.SettingsManager.TypeModule {
 					sliderAsset.onValueChanged.AddListener(delegate { Manager.SliderManager.SliderExecution(OptionIndex); });
 					// Integer-parsed options snap the slider to whole numbers, so a stored 2.7
 					// would read back as a whole number once the slider is moved.
-					if (Manager.Options[OptionIndex].ParseController == SettingsManagerParseSlider.ParseController.ToInt32) {
+					if (Manager.Options[OptionIndex].ParseController == SettingsMenuInput.ItemParse.ToInt32) {
 						sliderAsset.wholeNumbers = (true);
 					}
 					else {
@@ -558,7 +558,7 @@ namespace ZalsaTec.SettingsManager.TypeModule {
 					Slider sliderAsset = (Slider) LookupObject;
 					// For integer parsing, each slider value is truncated toward zero. For
 					// example, a value of 3.9 is stored as 3.
-					if (Manager.Options[OptionIndex].ParseController == SettingsManagerParseSlider.ParseController.ToInt32) {
+					if (Manager.Options[OptionIndex].ParseController == SettingsMenuInput.ItemParse.ToInt32) {
 						Manager.Options[OptionIndex].SliderMinValue = (int) sliderAsset.minValue;
 						Manager.Options[OptionIndex].SliderMaxValue = (int) sliderAsset.maxValue;
 						Manager.Options[OptionIndex].SliderValue = (int) sliderAsset.value;
