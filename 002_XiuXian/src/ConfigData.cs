@@ -147,7 +147,6 @@ namespace XiuXian
 		string description;
 	}
 
-	[Serializable]
 	public partial class EventsConfData
 	{
 		/// <summary>
@@ -231,7 +230,6 @@ namespace XiuXian
 		string discriptions;
 	}
 
-	[Serializable]
 	public partial class GamesConfData
 	{
 		/// <summary>
@@ -292,7 +290,6 @@ namespace XiuXian
 		public string Description { get { return description; } }
 	}
 
-	[Serializable]
 	public partial class AttrisConfData
 	{
 		/// <summary>
@@ -364,7 +361,6 @@ namespace XiuXian
 		public string Description { get { return description; } }
 	}
 
-	[Serializable]
 	public partial class LevelConfData
 	{
 		/// <summary>

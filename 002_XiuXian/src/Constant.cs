@@ -8,6 +8,7 @@ namespace XiuXian
         public const int INITPOCKET = 100;      //初始化储物袋上限  
         public const int ADDTIMELIMIT = 3;      //增加储物袋上限次数的广告次数
         public const int INITYEAR = 60;         //游戏初始化年份
+        public const int ADDYEAR = 10;          //每次广告延寿的年份
         public const int ADDPOCKET = 20;         //增加的储物袋上限
         public const int SPACELIMIT = 1000;     //破产清理的仓库空间
         public const int ADDPOCKETPRICE = 10000; //增加储物袋的价格
