@@ -223,11 +223,9 @@ namespace Origine
     public class AudioManager : GameModule, IAudioManager
     {
         readonly Dictionary<Type, AudioGroup> groups = new Dictionary<Type, AudioGroup>();
-        public string Settings { get; private set; }
 
         public UniTask InitializeAsync(string settings)
         {
-            Settings = settings;
             groups.Clear();
             return UniTask.CompletedTask;
         }

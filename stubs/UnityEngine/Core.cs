@@ -55,10 +55,7 @@ namespace UnityEngine
         }
     }
 
-    public class ScriptableObject : Object
-    {
-        public static T CreateInstance<T>() where T : ScriptableObject => (T)System.Activator.CreateInstance(typeof(T), true);
-    }
+    public class ScriptableObject : Object { }
 
     public class GameObject : Object
     {
@@ -200,7 +197,6 @@ namespace UnityEngine
         public static void Frame()
         {
             Time.frameCount++;
-            Time.time += Time.deltaTime;
             foreach (var b in behaviours.ToArray())
             {
                 if (b.destroyed || b.started || !b.awoken || !b.isActiveAndEnabled) continue;

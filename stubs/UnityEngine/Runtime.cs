@@ -37,7 +37,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get; set; } = 1f / 60f;
-        public static float time { get; internal set; }
         public static int frameCount { get; internal set; }
     }
 

@@ -21,7 +21,7 @@ namespace ZalsaTec.SettingsManager {
         public void DropDownExecution(int OptionIndex, bool Stored) {
             if (!Stored) {
                 int Picked = Manager.ReadDropDown(OptionIndex);
-                if (Picked < 0 || Picked >= Manager.Options[OptionIndex].RealValues.Count) {
+                if (Picked < 0) {
                     return;
                 }
                 Manager.Options[OptionIndex].SelectedValue = Manager.Options[OptionIndex].RealValues[Picked];
