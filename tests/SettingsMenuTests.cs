@@ -294,15 +294,21 @@ public class SettingsMenuTests : EngineTest
     public void Description_IsSetAndShown()
     {
         Menu();
-        var text = new GameObject("Description").AddComponent<Text>();
+        var text = new GameObject("Description").AddComponent<TextMeshProUGUI>();
         text.enabled = false;
-        Option("Shadows", new GameObject("Shadows").AddComponent<Toggle>()).TextDescription = text;
-        Record("Shadows", IsType.Toggle, description: "Soft shadows");
+        var shadows = Dropdown("On", "Off");
+        Option("Shadows", shadows.gameObject).TextDescription = text.gameObject;
+        Record("Shadows", IsType.DropDown, description: "Soft shadows");
+        var fogText = new GameObject("Fog Description").AddComponent<TextMeshProUGUI>();
+        Option("Fog", Dropdown("On", "Off").gameObject).TextDescription = fogText.gameObject;
+        Record("Fog", IsType.Disabled);
 
         Engine.Frame();
+        Pick(shadows, "Off");
 
         Assert.Equal("Soft shadows", text.text);
         Assert.True(text.enabled);
+        Assert.False(fogText.enabled);
     }
 
     [Fact]

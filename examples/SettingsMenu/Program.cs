@@ -21,6 +21,13 @@ static class Program
         return go;
     }
 
+    static GameObject Description(string name)
+    {
+        var go = new GameObject(name);
+        go.AddComponent<TextMeshProUGUI>();
+        return go;
+    }
+
     static void Layout()
     {
         var menu = new GameObject("Settings Menu");
@@ -32,7 +39,8 @@ static class Program
         vsync.Strings = new List<string> { "On", "Half", "Off" };
 
         manager.UseApplyMenu = true;
-        manager.Options.Add(new SettingsMenuInput { Name = "General Quality Level", ObjectInput = Dropdown("General Quality", Levels), ValueDefault = "Medium" });
+        manager.Options.Add(new SettingsMenuInput { Name = "General Quality Level", ObjectInput = Dropdown("General Quality", Levels), ValueDefault = "Medium",
+                                                    TextDescription = Description("General Quality Description") });
         manager.Options.Add(new SettingsMenuInput { Name = "Quality Level", ObjectInput = Dropdown("Quality", Levels), ValueDefault = "Low" });
         manager.Options.Add(new SettingsMenuInput { Name = "Vertical Sync", ObjectInput = Dropdown("Vertical Sync", new string[0]), ValueDefault = "On" });
         manager.ApplySettingsTrue = new GameObject("Apply").AddComponent<Button>();
@@ -42,7 +50,8 @@ static class Program
     static void Print(string when)
     {
         Console.WriteLine($"{when}: quality level {QualitySettings.GetQualityLevel()}, soft particles {QualitySettings.softParticles}, " +
-                          $"anisotropic {QualitySettings.anisotropicFiltering}, vSyncCount {QualitySettings.vSyncCount}");
+                          $"anisotropic {QualitySettings.anisotropicFiltering}, vSyncCount {QualitySettings.vSyncCount}, " +
+                          $"description \"{GameObject.Find("General Quality Description").GetComponent<TextMeshProUGUI>().text}\"");
     }
 
     static void Pick(string dropdown, string entry)
