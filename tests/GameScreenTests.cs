@@ -110,6 +110,7 @@ public class GameScreenTests : GameTest
         Game.UIManager.Show<EventUI, int>(0);
         var options = Part<Transform>(ui, "options");
         Assert.Equal(game.EventConfs[0].Options.Length, options.childCount);
+        Assert.Equal(game.EventConfs[0].Options[0].Name + "\n" + game.EventConfs[0].Options[0].Desc, options.GetChild(0).Find<Text>("Text").text);
         options.GetChild(0).GetComponent<Button>().onClick.Invoke();
         Assert.Equal(1500, game.EnergyStone);
         Assert.False(ui.IsShowing);

@@ -43,6 +43,7 @@ namespace XiuXian
             {
                 var optionBtn = new GameObject(option.Name).AddComponent<Button>();
                 optionBtn.transform.SetParent(options);
+                new GameObject("Text").AddComponent<Text>().transform.SetParent(optionBtn.transform);
                 optionBtn.transform.Find<Text>("Text").text = option.Name + "\n" + option.Desc;
                 optionBtn.onClick.AddListener(() => OnChoose(option));
             }

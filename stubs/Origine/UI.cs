@@ -7,6 +7,7 @@ using System.Reflection;
 using UniRx.Async;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.UI;
 
 namespace Origine
 {
@@ -119,6 +120,8 @@ namespace Origine
                     var child = new GameObject(field.Name);
                     child.transform.SetParent(view.transform);
                     field.SetValue(ui, field.FieldType == typeof(Transform) ? child.transform : child.AddComponent(field.FieldType));
+                    // A default button holds a child "Text" with its label.
+                    if (field.FieldType == typeof(Button)) new GameObject("Text").AddComponent<Text>().transform.SetParent(child.transform);
                 }
             }
             return view;

@@ -70,14 +70,6 @@ namespace UnityEngine.UI
         {
             if (isActiveAndEnabled) onClick.Invoke();
         }
-
-        // Unity's default button holds a child "Text" with its label.
-        internal protected override void OnAdded()
-        {
-            var label = new GameObject("Text");
-            label.transform.SetParent(transform);
-            label.AddComponent<Text>();
-        }
     }
 
     public class Slider : Selectable
