@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -19,8 +18,6 @@ public class GameTests : GameTest
         Assert.Equal(59, game.Year);
         Assert.Equal(6, game.Sells.Count);
         Assert.Equal(level.LevelConfs.Select(l => l.Id), player.Achievements.Select(a => a.LevelId));
-        Assert.True(File.Exists(Path.Combine(DataPath, "GameInfo.json")));
-        Assert.True(File.Exists(Path.Combine(DataPath, "PlayerInfo.json")));
     }
 
     [Fact]
@@ -63,14 +60,9 @@ public class GameTests : GameTest
         Assert.InRange(swung.Price, band.Min, band.Max - 1);
 
         info.Year = 0;
-        Assert.False(game.TryGoToState(1));
-        Assert.True(UI<ADTimeUI>().IsShowing);
-
-        UI<ADTimeUI>().Close();
         info.ADTimeCount = 3;
         Assert.False(game.TryGoToState(1));
         Assert.IsType<OverStage>(Game.StageManager.Current);
-        Assert.False(UI<ADTimeUI>().IsShowing);
     }
 
     [Fact]

@@ -17,7 +17,6 @@ namespace Origine
     public interface IObjectResolver
     {
         T Resolve<T>();
-        object Resolve(Type type);
     }
 
     public interface IContainerBuilder
@@ -37,7 +36,7 @@ namespace Origine
     /// Every registration is a singleton reachable under each type it was registered for; a list type
     /// (IReadOnlyList of T) resolves to all registrations under T, in registration order.
     /// </summary>
-    public class ContainerBuilder : IContainerBuilder, IObjectResolver, IDisposable
+    public class ContainerBuilder : IContainerBuilder, IObjectResolver
     {
         class Registration
         {
@@ -46,13 +45,11 @@ namespace Origine
         }
 
         readonly Dictionary<Type, List<Registration>> registrations = new Dictionary<Type, List<Registration>>();
-        readonly List<Registration> all = new List<Registration>();
         readonly List<Action<IObjectResolver>> callbacks = new List<Action<IObjectResolver>>();
 
         void Add(Type implementation, params Type[] services)
         {
             var registration = new Registration { Implementation = implementation };
-            all.Add(registration);
             foreach (var service in services.Distinct())
             {
                 if (!registrations.TryGetValue(service, out var list)) registrations[service] = list = new List<Registration>();
@@ -106,11 +103,6 @@ namespace Origine
             return registration.Instance;
         }
 
-        public void Dispose()
-        {
-            foreach (var registration in all) (registration.Instance as IDisposable)?.Dispose();
-        }
-
         /// <summary>Every concrete class of the loaded assemblies that derives from the base type.</summary>
         internal static IEnumerable<Type> ConcreteTypes(Type baseType)
         {
@@ -148,7 +140,6 @@ namespace Origine.Unity
 
         protected virtual void OnDestroy()
         {
-            (Container as IDisposable)?.Dispose();
             Container = null;
         }
     }

@@ -171,7 +171,6 @@ namespace Origine
     public abstract class StageBase
     {
         protected internal virtual void OnEnter() { }
-        protected internal virtual void OnLeave() { }
     }
 
     public interface IStageManager
@@ -198,9 +197,7 @@ namespace Origine
         public void Switch<T>() where T : StageBase, new()
         {
             if (!stages.TryGetValue(typeof(T), out var next)) stages[typeof(T)] = next = new T();
-            var previous = Current;
             Current = next;
-            previous?.OnLeave();
             next.OnEnter();
         }
     }

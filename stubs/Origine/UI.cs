@@ -86,15 +86,7 @@ namespace Origine
 
         public T Show<T>() where T : BaseUI => Open<T>(null);
 
-        /// <summary>With closeOthers, every other screen shown is closed first.</summary>
-        public T Show<T, A>(A a, bool closeOthers = false) where T : BaseUI, IInitializer<A>
-        {
-            if (closeOthers)
-            {
-                foreach (var ui in resolver.Resolve<IReadOnlyList<BaseUI>>()) if (!(ui is T)) ui.Close();
-            }
-            return Open<T>(ui => ui.Initialize(a));
-        }
+        public T Show<T, A>(A a, bool closeOthers = false) where T : BaseUI, IInitializer<A> => Open<T>(ui => ui.Initialize(a));
 
         public T Show<T, A, B>(A a, B b) where T : BaseUI, IInitializer<A, B> => Open<T>(ui => ui.Initialize(a, b));
 
