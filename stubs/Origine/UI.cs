@@ -2,7 +2,6 @@
 // UI prefabs are missing, so the manager builds each view from the UI's [AutoRef] fields: a child
 // named after the field, holding a component of the field's type (Unity's default control).
 using System;
-using System.Collections.Generic;
 using System.Reflection;
 using UniRx.Async;
 using UnityEngine;
