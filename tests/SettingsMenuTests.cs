@@ -8,6 +8,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 using ZalsaTec.SettingsManager;
+using ZalsaTec.SettingsManager.TypeModule;
 using IsType = ZalsaTec.SettingsManager.SettingsMenuInput.IsType;
 
 /// <summary>A module as a game would write one: it records the values it receives.</summary>
@@ -300,7 +301,7 @@ public class SettingsMenuTests : EngineTest
         Option("Shadows", shadows.gameObject).TextDescription = text.gameObject;
         Record("Shadows", IsType.DropDown, description: "Soft shadows");
         var fogText = new GameObject("Fog Description").AddComponent<TextMeshProUGUI>();
-        Option("Fog", Dropdown("On", "Off").gameObject).TextDescription = fogText.gameObject;
+        Option("Fog", new GameObject("Fog").AddComponent<Slider>().gameObject).TextDescription = fogText.gameObject;
         Record("Fog", IsType.Disabled);
 
         Engine.Frame();
@@ -309,12 +310,15 @@ public class SettingsMenuTests : EngineTest
         Assert.Equal("Soft shadows", text.text);
         Assert.True(text.enabled);
         Assert.False(fogText.enabled);
+        var label = new GameObject("Label").AddComponent<TextMeshProUGUI>();
+        manager.TypeModules.OfType<SMTypeTMP>().Single().GameObjectGetText(manager, 0, label.gameObject);
+        Assert.Equal("Soft shadows", label.text);
     }
 
     [Fact]
     public void DropdownDefault_FollowsPlatformAndVendor()
     {
-        SystemInfo.graphicsDeviceVendor = "NVIDIA";
+        SystemInfo.graphicsDeviceVendor = "NVIDIA Corporation";
         Menu();
         var vendor = Dropdown(Levels);
         var laterAll = Dropdown(Levels);

@@ -123,11 +123,8 @@ namespace ZalsaTec.SettingsManager {
 
         private void BuildOption(int OptionIndex, Dictionary<string, string> Stored) {
             SettingsMenuInput Option = Options[OptionIndex];
-            // A rebuild turns one GameObject into its component per call: the control, then the description.
-            for (int Pass = 0; Pass < 2; Pass++) {
-                foreach (var Module in TypeModules) {
-                    Module.RebuildFromGameobject(this, OptionIndex);
-                }
+            foreach (var Module in TypeModules) {
+                Module.RebuildFromGameobject(this, OptionIndex);
             }
             if (Option.Type == SettingsMenuInput.IsType.Disabled) {
                 foreach (var Module in TypeModules) {

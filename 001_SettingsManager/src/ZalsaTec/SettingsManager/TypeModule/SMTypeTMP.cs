@@ -85,10 +85,10 @@ namespace ZalsaTec.SettingsManager.TypeModule {
 							// pass because only ValueDefault and SelectedValue change.
 							for (int PDDI = 0; PDDI < Manager.Options[OptionIndex].PlatFormDefaultDropDowns.Count; PDDI++) {
 								if (Manager.Options[OptionIndex].PlatFormDefaultDropDowns[PDDI].Platform == Application.platform) {
-									// The option's vendor enum name is tested for containing the
-									// device's vendor string, so an enum name that holds the
-									// reported vendor text as a substring counts as a match.
-									if (Manager.Options[OptionIndex].PlatFormDefaultDropDowns[PDDI].GraphicsVendor.ToString().Contains(SystemInfo.graphicsDeviceVendor.ToString(Manager.CInfo))) {
+									// The device's vendor string is tested for containing the
+									// option's vendor enum name, so "NVIDIA Corporation" matches
+									// NVIDIA.
+									if (SystemInfo.graphicsDeviceVendor.ToString(Manager.CInfo).Contains(Manager.Options[OptionIndex].PlatFormDefaultDropDowns[PDDI].GraphicsVendor.ToString())) {
 										Manager.Options[OptionIndex].ValueDefault = Manager.Options[OptionIndex].PlatFormDefaultDropDowns[PDDI].Value;
 										Manager.Options[OptionIndex].SelectedValue = Manager.Options[OptionIndex].PlatFormDefaultDropDowns[PDDI].Value;
 									}
@@ -489,7 +489,7 @@ namespace ZalsaTec.SettingsManager.TypeModule {
 
 		public override void GameObjectGetText(SettingsManager Manager, int OptionIndex, GameObject Object) {
 			if (Object != null && Object.GetComponent<TextMeshProUGUI>()) {
-				TextMeshProUGUI TMPText = (TextMeshProUGUI) Manager.Options[OptionIndex].ObjectInput;
+				TextMeshProUGUI TMPText = Object.GetComponent<TextMeshProUGUI>();
 				TMPText.text = Manager.Options[OptionIndex].ValueDescriptor;
 				TMPText.name = Manager.Options[OptionIndex].ValueDescriptor;
 			}
@@ -596,30 +596,22 @@ namespace ZalsaTec.SettingsManager.TypeModule {
 				GameObject BuildRef = (GameObject)Manager.Options[OptionIndex].ObjectInput;
 				if (BuildRef.GetComponent<Slider>()) {
 					Manager.Options[OptionIndex].ObjectInput = BuildRef.GetComponent<Slider>();
-					// Returning here also skips the TextDescription conversion below for the same
-					// call.
-					return;
 				}
-				if (BuildRef.GetComponent<InputField>()) {
+				else if (BuildRef.GetComponent<InputField>()) {
 					Manager.Options[OptionIndex].ObjectInput = BuildRef.GetComponent<InputField>();
-					return;
 				}
-				if (BuildRef.GetComponent<Toggle>()) {
+				else if (BuildRef.GetComponent<Toggle>()) {
 					Manager.Options[OptionIndex].ObjectInput = BuildRef.GetComponent<Toggle>();
-					return;
 				}
-				if (BuildRef.GetComponent<TMP_Dropdown>()) {
+				else if (BuildRef.GetComponent<TMP_Dropdown>()) {
 					Manager.Options[OptionIndex].ObjectInput = BuildRef.GetComponent<TMP_Dropdown>();
-					return;
 				}
-				if (BuildRef.GetComponent<TextMeshProUGUI>()) {
+				else if (BuildRef.GetComponent<TextMeshProUGUI>()) {
 					Manager.Options[OptionIndex].ObjectInput = BuildRef.GetComponent<TextMeshProUGUI>();
-					return;
 				}
 			}
 
-			// TextDescription is only converted when ObjectInput was not a GameObject holding a
-			// recognised component.
+			// TextDescription is converted in the same call.
 			if (SettingsManagerTypesHelper.TypeCompare(Manager.Options[OptionIndex].TextDescription, typeof (GameObject))) {
 				GameObject BuildRef = (GameObject)Manager.Options[OptionIndex].TextDescription;
 				if (BuildRef.GetComponent<TextMeshProUGUI>()) {
