@@ -603,11 +603,15 @@ namespace XiuXian
 			if (item != null)
 			{
 				item.Count += count;
+				// A held item used up by a negative count leaves the list, as after a sale.
+				if (item.Count <= 0)
+				{
+					GameInfos.Value.Items.Remove(item);
+				}
 			}
 			else
 			{
-				// A negative count on an item not yet held does nothing, but on a held item it may
-				// leave Count at zero or below without removing it.
+				// A negative count on an item not yet held does nothing.
 				if (count <= 0)
 				{
 					return;

@@ -38,6 +38,7 @@ namespace XiuXian
         protected ItemInfo storeItem;
         protected GamesConfData itemConf;
         protected bool isBuy;
+        protected AsyncOperationHandle<Sprite> iconHandle;
 
         protected override void AfterInit()
         {
@@ -87,7 +88,8 @@ namespace XiuXian
                 numText.text = gamePrestr.GetMaxBuyCount(currItemId).ToString();
                 tipsText.text = "你最多可以购买" + numText.text + "个" + itemConf.Name;
 
-                Addressables.LoadAsset<Sprite>(itemConf.SellIcon).Completed += (h) =>
+                iconHandle = Addressables.LoadAsset<Sprite>(itemConf.SellIcon);
+                iconHandle.Completed += (h) =>
                 {
                     itemImg.sprite = h.Result;
                 };
@@ -100,7 +102,8 @@ namespace XiuXian
                 numText.text = storeItem.Count.ToString();
 
                 // Sell mode reads storeItem.Count, so the item must be in the inventory.
-                Addressables.LoadAsset<Sprite>(itemConf.StoreIcon).Completed += (h) =>
+                iconHandle = Addressables.LoadAsset<Sprite>(itemConf.StoreIcon);
+                iconHandle.Completed += (h) =>
                 {
                     itemImg.sprite = h.Result;
                 };
@@ -140,6 +143,12 @@ namespace XiuXian
         protected override void BeforeClose()
         {
             base.BeforeClose();
+
+            // The icon loaded at show is released at close; the next show loads it again.
+            if (iconHandle.IsValid())
+            {
+                Addressables.Release(iconHandle);
+            }
 
             // Reset state so a stale item or mode cannot leak into the next show.
             currItemId = -1;
@@ -250,10 +259,11 @@ namespace XiuXian
 
         protected void OnEditNum(string value)
         {
-            // Non-numeric input is ignored and the field keeps its text.
+            // Non-numeric input counts as 0, so the field never keeps text that the buttons cannot
+            // read.
             if (!int.TryParse(value, out var n))
             {
-                return;
+                n = 0;
             }
             if (isBuy)
             {

@@ -76,6 +76,8 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
     {
         public TObject Result { get; internal set; }
 
+        public bool IsValid() => Result is Object asset && AddressableAssets.Addressables.Loaded.Contains(asset);
+
         public event System.Action<AsyncOperationHandle<TObject>> Completed
         {
             add => value(this);
@@ -90,14 +92,23 @@ namespace UnityEngine.AddressableAssets
 
     /// <summary>
     /// The project's art is not here: every load gives a blank placeholder asset named by its key.
+    /// A loaded asset stays in Loaded until its handle is released.
     /// </summary>
     public static class Addressables
     {
+        internal static readonly System.Collections.Generic.HashSet<Object> Loaded = new System.Collections.Generic.HashSet<Object>();
+
         public static AsyncOperationHandle<TObject> LoadAsset<TObject>(object key) where TObject : Object
         {
             var asset = (TObject)System.Activator.CreateInstance(typeof(TObject), true);
             asset.name = key?.ToString();
+            Loaded.Add(asset);
             return new AsyncOperationHandle<TObject> { Result = asset };
+        }
+
+        public static void Release<TObject>(AsyncOperationHandle<TObject> handle)
+        {
+            if (!Loaded.Remove(handle.Result as Object)) Debug.LogError("Releasing an invalid handle");
         }
     }
 }
