@@ -42,13 +42,13 @@ namespace ZalsaTec.SettingsManager {
 
         public override string ReceiveOption(SettingsMenuInput Option, SettingsManager Manager = null) {
             if (Option.Name == OptionName) {
-                ChangeClosePointQuality(Option.SelectedValue);
+                ChangeQualityLevel(Option.SelectedValue);
                 return OptionName;
             }
             return null;
         }
 
-        public void ChangeClosePointQuality(string Quality) {
+        public void ChangeQualityLevel(string Quality) {
             // Same five names as General Quality Level. Anything else, including null, changes
             // nothing.
             switch (Quality) {
@@ -102,8 +102,7 @@ namespace ZalsaTec.SettingsManager {
 
 
     /// <summary>
-    /// Registers the Reflections option. ReceiveOption routes a matched change to this class's own
-    /// AmbientOcclusionQuality, not the one in SMModuleAmbientOcclusion.
+    /// Registers the Reflections option.
     /// </summary>
     public class SMModuleReflection : SettingsManagerOption {
         /// <summary>
@@ -135,14 +134,14 @@ namespace ZalsaTec.SettingsManager {
 
         public override string ReceiveOption(SettingsMenuInput Option, SettingsManager Manager = null) {
             if (Option.Name == OptionName) {
-                AmbientOcclusionQuality(Option.SelectedValue);
+                ReflectionQuality(Option.SelectedValue);
                 return OptionName;
             }
             return null;
         }
         
 
-        public void AmbientOcclusionQuality(string Quality) {
+        public void ReflectionQuality(string Quality) {
 
         }
 
