@@ -148,8 +148,7 @@ namespace ZalsaTec.SettingsManager.TypeModule {
 																   // In apply mode, each change adds one more pending
 																   // entry. Picking the same dropdown three times
 																   // leaves three entries for the apply step.
-																   SettingsManagerTypes DropDownAddingSaved = new SettingsManagerTypes() {OptionIndex = OptionIndex};
-																   Manager.DropDownManager.TypesList.Add(DropDownAddingSaved);
+																   Manager.DropDownManager.TypesList.Add(new SettingsManagerTypes() {OptionIndex = OptionIndex});
 															   });
 					}
 					else {
@@ -179,8 +178,7 @@ namespace ZalsaTec.SettingsManager.TypeModule {
 														   // when the listener is set up, so toggling it later
 														   // changes how existing listeners behave.
 														   if (Manager.UseApplyMenu) {
-															   SettingsManagerTypes DropDownAddingSaved = new SettingsManagerTypes() {OptionIndex = OptionIndex, StateValue = SettingsManagerDynamics.State.NewValuePresent};
-															   Manager.DynamicsManager.DynamicDropDownSaved.Add(DropDownAddingSaved);
+															   Manager.DynamicsManager.DynamicDropDownSaved.Add(new SettingsManagerTypes() {OptionIndex = OptionIndex, StateValue = SettingsManagerDynamics.State.NewValuePresent});
 														   }
 														   else {
 															   Manager.DynamicsManager.DynamicExecution(OptionIndex, SettingsManagerDynamics.State.NewValuePresent);
@@ -279,8 +277,7 @@ namespace ZalsaTec.SettingsManager.TypeModule {
 		public override void DropDownAddOption(SettingsManager Manager, int OptionIndex, string Option) {
 			if (SettingsManagerTypesHelper.TypeCompare(Manager.Options[OptionIndex].ObjectInput, typeof (TMP_Dropdown))) {
 				TMPDropDown = (TMP_Dropdown) Manager.Options[OptionIndex].ObjectInput;
-				TMP_Dropdown.OptionData NewOption = new TMP_Dropdown.OptionData(Option);
-				TMPDropDown.options.Add(NewOption);
+				TMPDropDown.options.Add(new TMP_Dropdown.OptionData(Option));
 			}
 		}
 
@@ -308,9 +305,9 @@ namespace ZalsaTec.SettingsManager.TypeModule {
 				Slider sliderObject = (Slider)Manager.Options[OptionIndex].ObjectInput;
 				// Bounds are set before the value, so the slider clamps the value against the new
 				// range and not the old one.
-				sliderObject.minValue = (Min);
-				sliderObject.maxValue = (Max);
-				sliderObject.value = (Value);
+				sliderObject.minValue = Min;
+				sliderObject.maxValue = Max;
+				sliderObject.value = Value;
 			}
 		}
 
@@ -370,10 +367,10 @@ namespace ZalsaTec.SettingsManager.TypeModule {
 					// Integer-parsed options snap the slider to whole numbers, so a stored 2.7
 					// would read back as a whole number once the slider is moved.
 					if (Manager.Options[OptionIndex].ParseController == SettingsMenuInput.ItemParse.ToInt32) {
-						sliderAsset.wholeNumbers = (true);
+						sliderAsset.wholeNumbers = true;
 					}
 					else {
-						sliderAsset.wholeNumbers = (false);
+						sliderAsset.wholeNumbers = false;
 					}
 				}
 			}
@@ -405,8 +402,7 @@ namespace ZalsaTec.SettingsManager.TypeModule {
 					// In apply mode, one pending entry is added at setup and no change listener is
 					// attached afterwards.
 					if (Manager.UseApplyMenu) {
-						SettingsManagerTypes Saved = new SettingsManagerTypes() {OptionIndex = OptionIndex};
-						Manager.ToggleManager.ToggleSaved.Add(Saved);
+						Manager.ToggleManager.ToggleSaved.Add(new SettingsManagerTypes() {OptionIndex = OptionIndex});
 					}
 					else {
 						toggleAsset.onValueChanged.AddListener(delegate { Manager.ToggleManager.ToggleExecution(OptionIndex, Manager); });
