@@ -6,7 +6,7 @@ namespace XiuXian
         public const int INITENERGYSTONELIMIT = 100000; //初始化能源石储量上限
         public const int INITENERGYSTONE = 3000;        //初始化能源石数量
         public const int INITPOCKET = 100;      //初始化储物袋上限  
-        public const int ADDTIMELIMIT = 3;      //增加储物袋上限次数的广告次数
+        public const int ADDTIMELIMIT = 3;      //观看广告延寿的次数上限
         public const int INITYEAR = 60;         //游戏初始化年份
         public const int ADDYEAR = 10;          //每次广告延寿的年份
         public const int ADDPOCKET = 20;         //增加的储物袋上限

@@ -54,7 +54,7 @@ namespace XiuXian
             {
                 if (GameInfos.IsNullOrEmpty)
                 {
-                    return 100;
+                    return Constant.INITPOCKET;
                 }
 
                 return GameInfos.Value.Space;
@@ -65,7 +65,7 @@ namespace XiuXian
             {
                 if (GameInfos.IsNullOrEmpty)
                 {
-                    return 60;
+                    return Constant.INITYEAR;
                 }
 
                 return GameInfos.Value.Year;
@@ -127,11 +127,11 @@ namespace XiuXian
 		        return;
 	        }
 
-	        GameInfos.Value.Year = 60;
+	        GameInfos.Value.Year = Constant.INITYEAR;
 	        GameInfos.Value.ADTimeCount = 0;
 	        GameInfos.Value.Exe = 0;
 	        GameInfos.Value.EnergyStone = 0;
-	        GameInfos.Value.Space = 100;
+	        GameInfos.Value.Space = Constant.INITPOCKET;
 	        GameInfos.Value.PocketAdTime = 0;
 
 	        GameInfos.Value.Attribute = new AttriDef();
@@ -179,7 +179,7 @@ namespace XiuXian
         {
 	        if (Year <= 0)
 	        {
-		        if (GameInfos.Value.ADTimeCount >= 3)
+		        if (GameInfos.Value.ADTimeCount >= Constant.ADDTIMELIMIT)
 		        {
 			        OnGameOver();
 		        }
@@ -267,7 +267,7 @@ namespace XiuXian
 	        
 	        GameInfos.Save();
 	        // Events fire every eighth turn: Year 52, 44 and so on down to 4.
-	        if ((60 - Year) % 8 == 0)
+	        if ((Constant.INITYEAR - Year) % 8 == 0)
 	        {
 		        SomethingHappen();
 	        }
@@ -430,21 +430,21 @@ namespace XiuXian
 		
 		public void TryAddPocket(bool isAd)
 		{
-			if (1000 <= GameInfos.Value.Space)
+			if (Constant.SPACELIMIT <= GameInfos.Value.Space)
 			{
 				return;
 			}
 
 			// Each expansion adds 50 plus 20 per earlier expansion, capped so Space never exceeds
 			// 1000; a paid one costs 10000 stones per slot.
-			int addPocket = Mathf.Clamp(GameInfos.Value.Space + 50 + GameInfos.Value.PocketAdTime * 20, 0, 1000)  - GameInfos.Value.Space;
+			int addPocket = Mathf.Clamp(GameInfos.Value.Space + 50 + GameInfos.Value.PocketAdTime * 20, 0, Constant.SPACELIMIT)  - GameInfos.Value.Space;
 			if (!isAd)
 			{
-				if (EnergyStone < addPocket * 10000)
+				if (EnergyStone < addPocket * Constant.ADDPOCKETPRICE)
 				{
 					return;
 				}
-				GameInfos.Value.EnergyStone -= addPocket * 10000;
+				GameInfos.Value.EnergyStone -= addPocket * Constant.ADDPOCKETPRICE;
 			}
 
 			GameInfos.Value.Space += addPocket;
