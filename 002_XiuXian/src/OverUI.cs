@@ -28,7 +28,7 @@ namespace XiuXian
 
             RegisterEventClick(close, (_) =>
             {
-                Game.AudioManager.GetGroup<SEGroup>().Play("Audios/Click.mp3");
+                Game.AudioManager.GetGroup<SEGroup>().Play(Constant.BUTTON);
                 Close();
                 Game.StageManager.Switch<StartStage>();
             });

@@ -160,7 +160,7 @@ namespace XiuXian
 
         protected void OnBuy()
         {
-            Game.AudioManager.GetGroup<SEGroup>().Play("Audios/Click.mp3");
+            Game.AudioManager.GetGroup<SEGroup>().Play(Constant.BUTTON);
             var num = int.Parse(numText.text);
             // Zero or negative quantities are ignored without calling the presenter.
             if (num <= 0)
@@ -183,11 +183,11 @@ namespace XiuXian
             // A loss sale plays a different sound; no market entry counts as no loss.
             if (sellItem != null && sellItem.Price - storeItem.Price < 0)
             {
-                Game.AudioManager.GetGroup<SEGroup>().Play("Audios/LoseMoney.mp3");
+                Game.AudioManager.GetGroup<SEGroup>().Play(Constant.LOSEMONEY);
             }
             else
             {
-                Game.AudioManager.GetGroup<SEGroup>().Play("Audios/Click.mp3");
+                Game.AudioManager.GetGroup<SEGroup>().Play(Constant.BUTTON);
             }
             if (gamePrestr.TrySellItem(currItemId, int.Parse(numText.text), out var msg))
             {
@@ -209,7 +209,7 @@ namespace XiuXian
 
         protected void AddNum()
         {
-            Game.AudioManager.GetGroup<SEGroup>().Play("Audios/Click.mp3");
+            Game.AudioManager.GetGroup<SEGroup>().Play(Constant.BUTTON);
             if (isBuy)
             {
                 var item = gamePrestr.Sells.FirstOrDefault(i => i.Id == currItemId);
@@ -246,7 +246,7 @@ namespace XiuXian
 
         protected void SubNum()
         {
-            Game.AudioManager.GetGroup<SEGroup>().Play("Audios/Click.mp3");
+            Game.AudioManager.GetGroup<SEGroup>().Play(Constant.BUTTON);
             // The quantity floor is 0; a decrement at 0 does nothing.
             var num = int.Parse(numText.text);
             if (num <= 0)

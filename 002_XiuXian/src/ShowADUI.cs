@@ -33,12 +33,12 @@ namespace XiuXian
             base.AfterInit();
             closeBtn.onClick.AddListener(() => 
             {
-                Game.AudioManager.GetGroup<SEGroup>().Play("Audios/Click.mp3");
+                Game.AudioManager.GetGroup<SEGroup>().Play(Constant.BUTTON);
                 Close();
             });
             adBtn.onClick.AddListener(() => 
             {
-                Game.AudioManager.GetGroup<SEGroup>().Play("Audios/Click.mp3");
+                Game.AudioManager.GetGroup<SEGroup>().Play(Constant.BUTTON);
                 // The success callback and the error warning run from the ads manager callbacks,
                 // after this dialog has already closed.
                 AdsManager.Instance.LoadVideo(adCode, () => 
