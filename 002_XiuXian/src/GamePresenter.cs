@@ -225,19 +225,19 @@ namespace XiuXian
 	        // list follows Items.
 	        foreach (var item in Items)
 	        {
-		        ItemInfo conf = randomSell.FirstOrDefault(i => i.Id == item.Id); //Sells根据ID进行匹配需要购买的商品
-                if (conf == null)
+		        ItemInfo sell = randomSell.FirstOrDefault(i => i.Id == item.Id); //Sells根据ID进行匹配需要购买的商品
+                if (sell == null)
                 {
 	                if (exceptLs.Count == 0)
 	                {
 		                continue;    
 	                }
-	                conf = randomSell.FirstOrDefault(i => i.Id == exceptLs[0]);
+	                sell = randomSell.FirstOrDefault(i => i.Id == exceptLs[0]);
 	                exceptLs.RemoveAt(0);
                 }
                 
-                GameInfos.Value.Sells.Add(conf);
-                randomSell.Remove(conf);
+                GameInfos.Value.Sells.Add(sell);
+                randomSell.Remove(sell);
 	        }
 	        
 	        // Whatever was not paired with a held good is appended, so Sells always ends with all

@@ -133,8 +133,7 @@ namespace XiuXian
                     // Clamp the quantity to 0..stock so the tip never counts more units than are
                     // held.
                     var count = Mathf.Clamp(int.Parse(numText.text), 0, storeItem.Count);
-                    var tipsStr = sub > 0 ? $"单件盈利{sub}灵石,卖出总盈利{Constant.EaseExeToStr((sub * count).ToString())}灵石" : $"单件亏损{sub}灵石,卖出总亏损{Constant.EaseExeToStr((sub * count).ToString())}灵石";
-                    tipsText.text = tipsStr;
+                    tipsText.text = sub > 0 ? $"单件盈利{sub}灵石,卖出总盈利{Constant.EaseExeToStr((sub * count).ToString())}灵石" : $"单件亏损{sub}灵石,卖出总亏损{Constant.EaseExeToStr((sub * count).ToString())}灵石";
                 }
                 slider.value = storeItem.Count > 0 ? float.Parse(numText.text) / storeItem.Count : 0;
             }
@@ -274,12 +273,12 @@ namespace XiuXian
             }
             else
             {
-                var max = gamePrestr.Items.FirstOrDefault(i => i.Id == currItemId);
-                if (max == null)
+                var item = gamePrestr.Items.FirstOrDefault(i => i.Id == currItemId);
+                if (item == null)
                 {
                     return;
                 }
-                n = Mathf.Min(n, max.Count);
+                n = Mathf.Min(n, item.Count);
                 numText.text = n.ToString();
             }
             RefreshUI();
