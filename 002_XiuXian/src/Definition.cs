@@ -41,7 +41,7 @@ namespace XiuXian
         public List<int> AttributePool { get; set; }
 
         /// <summary>
-        /// List of achievements earned, one entry per level reached.
+        /// One entry per level, in the order of the level config.
         /// </summary>
         public List<AchievementDef> Achievements { get; set; }
     }
@@ -51,8 +51,7 @@ namespace XiuXian
         public int LevelId { get; set; }
         public DateTime FirstTime { get; set; }
         /// <summary>
-        /// Whether this list may be null depends on how the save is loaded, so callers should check
-        /// it.
+        /// How many times the level has been passed; 0 means never.
         /// </summary>
         public int GetTime { get; set; }
     }
