@@ -79,10 +79,10 @@ namespace XiuXian
 	        
 	        if (GameInfos.Value.Exe < conf.Level)
 	        {
-		        string str = Constant.EaseExeToStr(conf.Level.ToString());
+		        string required = Constant.EaseExeToStr(conf.Level.ToString());
 		        string curr = Constant.EaseExeToStr(GameInfos.Value.Exe.ToString());
 
-		        error = $"渡劫突破{conf.Name}需要{str}，你只有{curr}";
+		        error = $"渡劫突破{conf.Name}需要{required}，你只有{curr}";
 		        return false;
 	        }
 

@@ -34,9 +34,9 @@ namespace XiuXian
             });
         }
 
-        public void Initialize(string str)
+        public void Initialize(string levelName)
         {
-            level = str;
+            level = levelName;
         }
 
         protected override void AfterShow()
